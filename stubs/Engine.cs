@@ -73,8 +73,11 @@ namespace VisualText
 			try
 			{
 				foreach (string line in File.ReadAllLines (seqFile))
-					if (line.Trim ().Length > 0)
-						names.Add (line.Trim ());
+				{
+					string name = line.Trim ();
+					if (name.Length > 0)
+						names.Add (name);
+				}
 			}
 			catch (Exception)
 			{
