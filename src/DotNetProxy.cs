@@ -190,8 +190,14 @@ namespace VisualText
 
 					// Generate new sequence file from branch root in KB 'nlp', relative to encoding folder 'appFolder'.
 					RUG rug = new RUG (grammar, nlp, appFolder, cg);
-					bool result = rug.Generate (false, false);
-					rug.Dispose();
+					try
+					{
+						bool result = rug.Generate (false, false);
+					}
+					finally
+					{
+						rug.Dispose();
+					}
 
 					// Analyze specifying buffer or use null to specify file input.
 					string outString, outBuffer;
@@ -288,11 +294,12 @@ namespace VisualText
 		string Clean (string source)
 		{
 			// Every line-break form becomes a backtick first, with the two-character pairs before
-			// the single characters, so a pair counts as one break rather than two. Then each
-			// break is expanded to CRLF for the TextBox. Example: "a\nb\rc" becomes "a\r\nb\r\nc".
+			// the single characters and CRLF before LFCR, so a pair counts as one break rather
+			// than two and "\r\n\r\n" stays two breaks. Then each break is expanded to CRLF for
+			// the TextBox. Example: "a\nb\rc" becomes "a\r\nb\r\nc".
 			// A literal backtick in the input also becomes a break.
-			source = source.Replace ("\n\r", "`");
 			source = source.Replace ("\r\n", "`");
+			source = source.Replace ("\n\r", "`");
 			source = source.Replace ("\r", "`");
 			source = source.Replace ("\n", "`");
 			source = source.Replace ("`", "\r\n");

@@ -103,6 +103,7 @@ namespace VisualText
 		{
 			Func<string, string> clean = s => (string) typeof (FormMain).GetMethod ("Clean", Private).Invoke (form, new object [] { s });
 			Assert.Equal ("a\r\nb\r\nc\r\nd\r\ne", clean ("a\nb\rc\r\nd\n\re"));
+			Assert.Equal ("a\r\n\r\nb", clean ("a\r\n\r\nb"));
 			Assert.Equal ("ab", clean ("ab\0\0cd"));
 			Exception chain = new Exception ("outer", new Exception ("", new Exception ("inner")));
 			Assert.Equal ("outer  inner  ", typeof (FormMain).GetMethod ("BuildMessage", Private).Invoke (form, new object [] { chain }));
