@@ -48,7 +48,7 @@ namespace VisualText
 		private System.Windows.Forms.TextBox txtStandardOut;
 		private System.Windows.Forms.TextBox txtStandardErr;
 		private System.Windows.Forms.Button btnBrowseInputFile;
-		private System.Windows.Forms.Button bntBrowseOutputFile;
+		private System.Windows.Forms.Button btnBrowseOutputFile;
 		private System.Windows.Forms.TextBox txtStreamOut;
 		private System.Windows.Forms.GroupBox groupBox5;
 		private System.Windows.Forms.Label label12;
@@ -325,7 +325,7 @@ namespace VisualText
 			txtInputFile.Text = BrowseFileOpen (txtInputFile.Text, "Text", "txt", false);
 		}
 
-		private void bntBrowseOutputFile_Click(object sender, System.EventArgs e) 
+		private void btnBrowseOutputFile_Click(object sender, System.EventArgs e) 
 		{
 			txtOutputFile.Text = BrowseFileSave (txtOutputFile.Text, "Text", "txt", false);
 		}

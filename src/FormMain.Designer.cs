@@ -22,7 +22,7 @@ namespace VisualText
 
 			groupBox2 = Place (new GroupBox (), "Files", 8, 60, 480, 102);
 			Row (groupBox2, 20, label2 = new Label (), "Input file", txtInputFile = new TextBox (), btnBrowseInputFile = new Button ());
-			Row (groupBox2, 46, label3 = new Label (), "Output file", txtOutputFile = new TextBox (), bntBrowseOutputFile = new Button ());
+			Row (groupBox2, 46, label3 = new Label (), "Output file", txtOutputFile = new TextBox (), btnBrowseOutputFile = new Button ());
 			Row (groupBox2, 72, label4 = new Label (), "Log file", txtLogFile = new TextBox (), btnBrowseLog = new Button ());
 
 			groupBox3 = Place (new GroupBox (), "Analyzer", 8, 166, 480, 128);
@@ -62,7 +62,7 @@ namespace VisualText
 			btnTest.Click += new EventHandler (btnTest_Click);
 			btnClose.Click += new EventHandler (btnClose_Click);
 			btnBrowseInputFile.Click += new EventHandler (btnBrowseInputFile_Click);
-			bntBrowseOutputFile.Click += new EventHandler (bntBrowseOutputFile_Click);
+			btnBrowseOutputFile.Click += new EventHandler (btnBrowseOutputFile_Click);
 			btnBrowseLog.Click += new EventHandler (btnBrowseLog_Click);
 			btnBrowseSequence.Click += new EventHandler (btnBrowseSequence_Click);
 			btnBrowseApp.Click += new EventHandler (btnBrowseApp_Click);
