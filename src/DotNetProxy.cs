@@ -33,11 +33,11 @@ namespace VisualText
 		private System.Windows.Forms.TextBox txtSequenceFile;
 		private System.Windows.Forms.TextBox txtAppFolder;
 		private System.Windows.Forms.TextBox txtOutFolder;
-		private System.Windows.Forms.TextBox txtRBFspecFolder;
+		private System.Windows.Forms.TextBox txtRFBspecFolder;
 		private System.Windows.Forms.Button btnBrowseSequence;
 		private System.Windows.Forms.Button btnBrowseApp;
 		private System.Windows.Forms.Button btnBrowseOutput;
-		private System.Windows.Forms.Button btnBrowseBRFspec;
+		private System.Windows.Forms.Button btnBrowseRFBspec;
 		private System.Windows.Forms.GroupBox groupBox4;
 		private System.Windows.Forms.Label label8;
 		private System.Windows.Forms.Label label11;
@@ -133,7 +133,7 @@ namespace VisualText
 				bool logFiles = chkLogFiles.Checked;
 
 				string logFile = txtLogFile.Text;
-				string brfFolder = txtRBFspecFolder.Text;
+				string rfbFolder = txtRFBspecFolder.Text;
 				string appFolder = txtAppFolder.Text;
 				// The analyzer name is the last segment of the app folder, for example
 				// C:\apps\minanalyzer gives "minanalyzer". A trailing backslash would give an
@@ -155,7 +155,7 @@ namespace VisualText
 				try
 				{
 					// Make VisualText object, print out summary info.
-					vtrun = new VTRun(logFile, brfFolder, gui);
+					vtrun = new VTRun(logFile, rfbFolder, gui);
 					if (vtrun.IsNull)
 						throw new Exception ("Null VTRun object");
 					txtInfo.Text = vtrun.ApiSummary;
@@ -350,9 +350,9 @@ namespace VisualText
 			txtOutFolder.Text = BrowseFolder (txtOutFolder.Text);		
 		}
 
-		private void btnBrowseBRFspec_Click(object sender, System.EventArgs e) 
+		private void btnBrowseRFBspec_Click(object sender, System.EventArgs e) 
 		{
-			txtRBFspecFolder.Text = BrowseFolder (txtRBFspecFolder.Text);		
+			txtRFBspecFolder.Text = BrowseFolder (txtRFBspecFolder.Text);		
 		}
 
 		/// <summary>
@@ -361,7 +361,7 @@ namespace VisualText
 		void InitControls()
 		{
 			txtLogFile.Text = "C:\\temp\\visualtext.log";
-			txtRBFspecFolder.Text = @"C:\Program Files\QuadeRix\VisualText\data\rfb\spec";
+			txtRFBspecFolder.Text = @"C:\Program Files\QuadeRix\VisualText\data\rfb\spec";
 			txtAppFolder.Text = @"C:\apps\minanalyzer";
 			txtSequenceFile.Text = @"C:\apps\minanalyzer\spec\analyzer.seq";
 			txtInputFile.Text = @"C:\apps\minanalyzer\input.txt";

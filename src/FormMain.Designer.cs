@@ -29,7 +29,7 @@ namespace VisualText
 			Row (groupBox3, 20, label5 = new Label (), "Sequence file", txtSequenceFile = new TextBox (), btnBrowseSequence = new Button ());
 			Row (groupBox3, 46, label6 = new Label (), "App folder", txtAppFolder = new TextBox (), btnBrowseApp = new Button ());
 			Row (groupBox3, 72, label7 = new Label (), "Output folder", txtOutFolder = new TextBox (), btnBrowseOutput = new Button ());
-			Row (groupBox3, 98, label12 = new Label (), "Spec folder", txtRBFspecFolder = new TextBox (), btnBrowseBRFspec = new Button ());
+			Row (groupBox3, 98, label12 = new Label (), "Spec folder", txtRFBspecFolder = new TextBox (), btnBrowseRFBspec = new Button ());
 
 			groupBox5 = Place (new GroupBox (), "Input", 496, 8, 480, 100);
 			groupBox5.Controls.AddRange (new Control [] {
@@ -67,7 +67,7 @@ namespace VisualText
 			btnBrowseSequence.Click += new EventHandler (btnBrowseSequence_Click);
 			btnBrowseApp.Click += new EventHandler (btnBrowseApp_Click);
 			btnBrowseOutput.Click += new EventHandler (btnBrowseOutput_Click);
-			btnBrowseBRFspec.Click += new EventHandler (btnBrowseBRFspec_Click);
+			btnBrowseRFBspec.Click += new EventHandler (btnBrowseRFBspec_Click);
 			radioFileInput.CheckedChanged += new EventHandler (radioFileInput_CheckedChanged);
 			radioBufferInput.CheckedChanged += new EventHandler (radioBufferInput_CheckedChanged);
 			Load += new EventHandler (FormMain_Load);

@@ -25,7 +25,7 @@ namespace VisualText
 			File.WriteAllText (Path.Combine (app, "input.txt"), "Hello, world: 42.");
 			form.Show ();
 			Box ("txtLogFile").Text = Path.Combine (folder, "test.log");
-			Box ("txtRBFspecFolder").Text = Path.Combine (folder, "rfbspec");
+			Box ("txtRFBspecFolder").Text = Path.Combine (folder, "rfbspec");
 			Box ("txtAppFolder").Text = app;
 			Box ("txtSequenceFile").Text = Path.Combine (app, "spec", "analyzer.seq");
 			Box ("txtInputFile").Text = Path.Combine (app, "input.txt");
