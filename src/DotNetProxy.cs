@@ -192,7 +192,7 @@ namespace VisualText
 					RUG rug = new RUG (grammar, nlp, appFolder, cg);
 					try
 					{
-						bool result = rug.Generate (false, false);
+						rug.Generate (false, false);
 					}
 					finally
 					{
